@@ -1626,16 +1626,15 @@ internal sealed class ScanForm : Form {
 				}
 			}
 
-			// Layout as read here: the record count sits in the first byte of a 4-byte field, then
-			// each record starts with a 4-byte process id field (only its low byte is read),
-			// followed by three strings read by ByteReader, which advances the offset.
+			// Layout as read here: a 4-byte record count, then each record starts with a 4-byte
+			// process id, followed by three strings read by ByteReader, which advances the offset.
 			int offset = 0;
-			int count = Convert.ToInt32( buffer[offset] );
+			int count = BitConverter.ToInt32( buffer, offset );
 			offset += 4;
 			ScanResultSet results = new ScanResultSet();
 			for ( int i = 0; i < count; i++ ) {
 				ScanRecord record = new ScanRecord( results );
-				int processId = Convert.ToInt32( buffer[offset] );
+				int processId = BitConverter.ToInt32( buffer, offset );
 				record.SetProcessId( processId );
 				offset += 4;
 				record.SetType( RecordType.None );
