@@ -24,7 +24,7 @@ internal static class MemoryReader
 {
     private const int ErrorInvalidParameter = 87;
     private const int ErrorInsufficientBuffer = 122;
-    private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
+    internal static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
     /// <summary>
     /// Mode 2 writes a 4-byte record count, then for each process its 4-byte id, its name (8-bit),
@@ -108,7 +108,7 @@ internal static class ByteReader
         {
             end += width;
         }
-        string Result = (pUnicode ? Encoding.Unicode : Encoding.GetEncoding(28591)).GetString(pBuffer, pOffset, end - pOffset);
+        string Result = (pUnicode ? Encoding.Unicode : MemoryReader.Latin1).GetString(pBuffer, pOffset, end - pOffset);
         pOffset = end + width;
         return Result;
     }
