@@ -76,6 +76,11 @@ internal sealed class SessionClient
     internal bool IsConnected()
     {
         Receive();
+        return SocketOpen();
+    }
+
+    private bool SocketOpen()
+    {
         return (client != null) && (client.Client != null) && client.Connected && !closedByPlugin;
     }
 
@@ -126,7 +131,7 @@ internal sealed class SessionClient
     /// </summary>
     private void Receive()
     {
-        if ((client == null) || (client.Client == null) || !client.Connected || closedByPlugin)
+        if (!SocketOpen())
         {
             return;
         }
