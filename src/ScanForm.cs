@@ -1615,10 +1615,10 @@ internal sealed class ScanForm : Form {
 			byte[] buffer = new byte[size];
 			int mode = 2;
 			// Mode 2 with module flags is queried into 2048 bytes first; any nonzero result
-			// retries once with 4096 bytes, and a second failure gives up silently for this poll.
+			// retries once with the size that Query reported, and a second failure gives up
+			// silently for this poll.
 			int result = MemoryReader.Query( buffer, out size, true, mode, ReadFlags.Modules, 0 );
 			if ( result != 0 ) {
-				size = 4096;
 				buffer = new byte[size];
 				result = MemoryReader.Query( buffer, out size, true, mode, ReadFlags.Modules, 0 );
 				if ( result != 0 ) {

@@ -1,47 +1,40 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using Xunit;
 
 public class ProcessTests
 {
     [Fact]
-    public void ProcessTableHoldsThisProcessAndReadsBackAsPollProcessStateReadsIt()
+    public void PollProcessStateLogsTheGameRecordOnceWhileItsNameStays()
     {
-        byte[] buffer = new byte[1 << 20];
-        Assert.Equal(0, MemoryReader.Query(buffer, out int size, true, 2, ReadFlags.Modules, 0));
-
         Process self = Process.GetCurrentProcess();
-        int offset = 0;
-        int count = BitConverter.ToInt32(buffer, offset);
-        offset += 4;
-        List<int> ids = new List<int>();
-        ScanResultSet results = new ScanResultSet();
-        ScanRecord own = null;
-        string ownModule = null;
-        for (int i = 0; i < count; i++)
+        string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".log");
+        BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+        try
         {
-            ScanRecord record = new ScanRecord(results);
-            record.SetProcessId(BitConverter.ToInt32(buffer, offset));
-            offset += 4;
-            record.SetName(ByteReader.ReadString(buffer, ref offset, false));
-            string module = ByteReader.ReadString(buffer, ref offset, true);
-            ByteReader.ReadString(buffer, ref offset);
-            ids.Add(record.GetProcessId());
-            if (record.GetProcessId() == self.Id)
+            using (ScanForm form = new ScanForm())
             {
-                own = record;
-                ownModule = module;
+                typeof(ScanForm).GetField("gameProcessId", field).SetValue(form, self.Id);
+                Logger logger = (Logger)typeof(ScanForm).GetField("logger", field).GetValue(form);
+                Assert.True(logger.Open(path));
+                form.PollProcessState();
+                form.PollProcessState();
+                logger.Close();
             }
-        }
 
-        Assert.Equal(size, offset);
-        Assert.NotNull(own);
-        Assert.Equal(self.ProcessName, own.GetName());
-        Assert.Equal(self.MainModule.FileName, ownModule);
-        Assert.Equal(ids.OrderBy(id => id), ids);
+            string expected = StringResources.Get(-1179153835) + self.Id + StringResources.Get(-1179153815) + self.ProcessName + "\t";
+            string[] scans = File.ReadAllLines(path).Where(line => line.Contains("\t" + Logger.LogLevel.ProcessScan + "\t")).ToArray();
+            Assert.Single(scans);
+            Assert.Contains(expected, scans[0]);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
     }
 
     [Fact]
