@@ -45,7 +45,7 @@ internal sealed class ScanForm : Form {
 	private double sessionBestLap;
 	private double bestLap;
 	private SessionType sessionType;
-	private int gameProcessId;
+	private int gameProcessId = -1;
 	private Process externalProcess;
 
 	[DllImport( "KERNEL32.DLL", EntryPoint = "GetPrivateProfileStringW", SetLastError = true, CharSet = CharSet.Unicode, ExactSpelling = true, CallingConvention = CallingConvention.StdCall )]
@@ -707,6 +707,7 @@ internal sealed class ScanForm : Form {
 			labelProcessStatus.ForeColor = Color.Red;
 			if ( unattendedMode ) {
 				logger.Add( Logger.LogLevel.Startup, StringResources.Get( -1179151000 ) );
+				this.gameProcessId = -1;
 				Application.Exit();
 				Close();
 				return;
@@ -716,8 +717,8 @@ internal sealed class ScanForm : Form {
 			labelProcessStatus.ForeColor = Color.Yellow;
 		}
 
-		// From here -1 means no game started by this tool; FindProcessId never matches it, so any
-		// running game counts as foreign until Start or Attach sets a real id.
+		// -1 means no game started by this tool; FindProcessId never matches it, so any running
+		// game counts as foreign until Start or Attach sets a real id.
 		this.gameProcessId = -1;
 
 		if ( unattendedMode && externalAppPath.Length > 0 && !File.Exists( externalAppPath ) ) {
@@ -769,11 +770,8 @@ internal sealed class ScanForm : Form {
 				return;
 			}
 
-			// Cancel on the kill prompt keeps the form open, but the scan loop is still told to
-			// stop.
+			// Cancel on the kill prompt keeps the form open and the scan going.
 			e.Cancel = true;
-
-			this.isScanning = false;
 			return;
 		}
 
@@ -922,6 +920,9 @@ internal sealed class ScanForm : Form {
 			catch {
 			}
 		}
+		// Gives back the controls that Start disabled, also when the game is gone or RunScan
+		// returns before its own scan.
+		SetControlsEnabled( true );
 	}
 
 	private void OnWatcherChanged( object sender, FileSystemEventArgs e ) {
@@ -1299,8 +1300,8 @@ internal sealed class ScanForm : Form {
 
 				script += StringResources.Get( -1179152750 );
 
-				// The script gets an extra extension on top of the temp file name; the temp file
-				// itself is left behind.
+				// The script gets an extra extension on top of the temp file name; both files are
+				// deleted once the game has started.
 				scriptPath = Path.GetTempFileName() + StringResources.Get( -1179152757 );
 				File.WriteAllText( scriptPath, script );
 
@@ -1312,6 +1313,7 @@ internal sealed class ScanForm : Form {
 
 				try {
 					File.Delete( scriptPath );
+					File.Delete( scriptPath.Substring( 0, scriptPath.Length - StringResources.Get( -1179152757 ).Length ) );
 				}
 				catch {
 				}

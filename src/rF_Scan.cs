@@ -590,7 +590,7 @@ public sealed class GradientProgressBar : ProgressBar
         Rectangle RectBackground = new Rectangle(0, 0, Width, Height);
 
         var r1 = AdjustColor(BackColor, m_gradientEnd);
-        // New brushes are created on every paint and are not disposed here.
+        // New brushes are created on every paint and disposed once they have filled.
         m_GradientBrush = new LinearGradientBrush(RectBackground, BackColor, r1, LinearGradientMode.Vertical);
 
         // The system bar is drawn first only where visual styles allow it; the gradient fill then
@@ -608,6 +608,7 @@ public sealed class GradientProgressBar : ProgressBar
         }
 
         e.Graphics.FillRectangle(m_GradientBrush, 0, 0, Width, Height);
+        m_GradientBrush.Dispose();
 
         Rectangle RectMask = new Rectangle(0, 0, Width, Height);
 
@@ -645,6 +646,7 @@ public sealed class GradientProgressBar : ProgressBar
                 j1 = m_borderWidth;
 
             e.Graphics.FillRectangle(m_SolidBrush, m_borderWidth, j1, RectMask.Width, RectMask.Height);
+            m_SolidBrush.Dispose();
         }
         else
         {
@@ -664,6 +666,7 @@ public sealed class GradientProgressBar : ProgressBar
             m_SolidBrush = new LinearGradientBrush(RectMask, r3, ForeColor, LinearGradientMode.Horizontal);
 
             e.Graphics.FillRectangle(m_SolidBrush, m_borderWidth, m_borderWidth, RectMask.Width, RectMask.Height);
+            m_SolidBrush.Dispose();
         }
     }
 
@@ -969,8 +972,8 @@ internal sealed class ProcessWatcher
             {
                 foreach (var ID in BaseClients.Keys)
                 {
-                    // A known id not in the current list has ended; ThisClient remembers it so the
-                    // end is reported once.
+                    // A known id not in the current list has ended; ThisClient collects it so it
+                    // can be taken out of BaseClients below.
                     if (!CurrentIds.Contains(ID))
                     {
                         if (!ThisClient.ContainsKey(ID))
@@ -986,11 +989,12 @@ internal sealed class ProcessWatcher
                 {
                     try
                     {
-                        // A process that reuses an ended id is then seen as new on a later call.
+                        // A process that later reuses an ended id is seen as new once.
                         BaseClients.Remove(ID);
                     }
                     catch { }
                 }
+                ThisClient.Clear();
             }
 
             Processes = null;

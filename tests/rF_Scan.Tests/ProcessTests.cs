@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -87,13 +88,27 @@ public class ProcessTests
         Assert.NotEqual(string.Empty, watcher.GetReport());
 
         // Another process of the machine may come or go between two refreshes: a few tries.
-        bool quiet = false;
-        for (int i = 0; i < 5 && !quiet; i++)
+        Func<bool> quiet = () =>
         {
-            watcher.Refresh();
-            quiet = watcher.GetReport() == string.Empty;
-        }
-        Assert.True(quiet, "no report while nothing changed");
+            for (int i = 0; i < 5; i++)
+            {
+                watcher.Refresh();
+                if (watcher.GetReport() == string.Empty)
+                {
+                    return true;
+                }
+            }
+            return false;
+        };
+        Assert.True(quiet(), "no report while nothing changed");
+
+        // This process's id counts as one that ended earlier and that a new process took: it is
+        // reported as new once, and not on each refresh after that.
+        FieldInfo ended = typeof(ProcessWatcher).GetField("ThisClient", BindingFlags.Instance | BindingFlags.NonPublic);
+        ((SortedDictionary<int, string>)ended.GetValue(watcher)).Add(Process.GetCurrentProcess().Id, string.Empty);
+        watcher.Refresh();
+        watcher.Refresh();
+        Assert.True(quiet(), "no report once the reused id was reported");
 
         Process started = Process.Start(new ProcessStartInfo("sleep", "30") { UseShellExecute = false });
         try
