@@ -18,15 +18,15 @@ public class StartTests
             Control exit = (Control)typeof(ScanForm).GetField("buttonExit", Private).GetValue(form);
 
             // No process carries the game's name here, so the game that Start launched has exited.
-            typeof(ScanForm).GetField("isScanning", Private).SetValue(form, true);
-            typeof(ScanForm).GetField("gameProcessId", Private).SetValue(form, self.Id);
+            Set(form, "isScanning", true);
+            Set(form, "gameProcessId", self.Id);
             Call(form, "SetControlsEnabled", false);
             Call(form, "OnStartTimerTick", null, EventArgs.Empty);
             Assert.True(exit.Enabled);
 
             // The game runs, but from another folder than the tool's root: the scan refuses it.
-            typeof(ScanForm).GetField("gameName", Private).SetValue(form, self.ProcessName);
-            typeof(ScanForm).GetField("requirePlugin", Private).SetValue(form, false);
+            Set(form, "gameName", self.ProcessName);
+            Set(form, "requirePlugin", false);
             ComboBox drivers = (ComboBox)typeof(ScanForm).GetField("comboBoxDriver", Private).GetValue(form);
             drivers.SelectedIndexChanged -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), form, typeof(ScanForm).GetMethod("OnDriverSelectedIndexChanged", Private));
             drivers.Items.AddRange(new object[] { "-", "Test Driver" });
@@ -43,12 +43,17 @@ public class StartTests
         using (ScanForm form = new ScanForm())
         {
             // As when loading ends on a driver name that matches no folder, while the game runs.
-            typeof(ScanForm).GetField("isLoading", Private).SetValue(form, false);
-            typeof(ScanForm).GetField("gameName", Private).SetValue(form, Process.GetCurrentProcess().ProcessName);
+            Set(form, "isLoading", false);
+            Set(form, "gameName", Process.GetCurrentProcess().ProcessName);
             FormClosingEventArgs closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
             Assert.Equal(0, MessageBoxesShownBy(() => Call(form, "OnFormClosing", null, closing)));
             Assert.False(closing.Cancel);
         }
+    }
+
+    private static void Set(ScanForm form, string field, object value)
+    {
+        typeof(ScanForm).GetField(field, Private).SetValue(form, value);
     }
 
     private static void Call(ScanForm form, string method, params object[] arguments)
