@@ -819,8 +819,8 @@ internal sealed class ProcessWatcher
     //---
 
     private SortedDictionary<int, string> BaseClients = new SortedDictionary<int, string>();
-    private SortedDictionary<int, string> ThisClient = new SortedDictionary<int, string>();
-    private SortedDictionary<int, string> RemovedClients = new SortedDictionary<int, string>();
+    private SortedDictionary<int, string> EndedClients = new SortedDictionary<int, string>();
+    private SortedDictionary<int, string> ChangedClients = new SortedDictionary<int, string>();
     //---
     //--------------------------------------------------
     private string ProcessMsg = String.Empty;
@@ -837,8 +837,8 @@ internal sealed class ProcessWatcher
     internal void Reset()
     {
         BaseClients.Clear();
-        ThisClient.Clear();
-        RemovedClients.Clear();
+        EndedClients.Clear();
+        ChangedClients.Clear();
         ProcessMsg = String.Empty;
     }
     //--------------------------------------------------
@@ -848,7 +848,7 @@ internal sealed class ProcessWatcher
         bool Found = false;
         //---
         ProcessMsg = String.Empty;
-        RemovedClients.Clear();
+        ChangedClients.Clear();
         //---
         FirstTime = (BaseClients.Count == 0);
         //---
@@ -957,12 +957,12 @@ internal sealed class ProcessWatcher
                         //
                         BaseClients.Add(Process.Id, String.Format(StringResources.Get(-1179143724), ProcName, FileName, StartTime));
 
-                        // On later calls each new process is also put in RemovedClients, which
+                        // On later calls each new process is also put in ChangedClients, which
                         // collects all changes for the report, both starts and ends.
                         if (FirstTime == false)
                         {
                             //
-                            RemovedClients.Add(Process.Id, String.Format(StringResources.Get(-1179143738), ProcName, FileName, StartTime));
+                            ChangedClients.Add(Process.Id, String.Format(StringResources.Get(-1179143738), ProcName, FileName, StartTime));
                         }
                     }
                 }
@@ -972,20 +972,20 @@ internal sealed class ProcessWatcher
             {
                 foreach (var ID in BaseClients.Keys)
                 {
-                    // A known id not in the current list has ended; ThisClient collects it so it
+                    // A known id not in the current list has ended; EndedClients collects it so it
                     // can be taken out of BaseClients below.
                     if (!CurrentIds.Contains(ID))
                     {
-                        if (!ThisClient.ContainsKey(ID))
+                        if (!EndedClients.ContainsKey(ID))
                         {
-                            ThisClient.Add(ID, BaseClients[ID] + StringResources.Get(-1179150022) + DateTime.Now);
-                            RemovedClients.Add(ID, StringResources.Get(-1179143712) + BaseClients[ID] + StringResources.Get(-1179150022) + DateTime.Now);
+                            EndedClients.Add(ID, BaseClients[ID] + StringResources.Get(-1179150022) + DateTime.Now);
+                            ChangedClients.Add(ID, StringResources.Get(-1179143712) + BaseClients[ID] + StringResources.Get(-1179150022) + DateTime.Now);
                         }
                     }
                 }
                 // Ended ids are removed only after the walk over BaseClients, since removing keys
                 // while enumerating would throw.
-                foreach (var ID in ThisClient.Keys)
+                foreach (var ID in EndedClients.Keys)
                 {
                     try
                     {
@@ -994,7 +994,7 @@ internal sealed class ProcessWatcher
                     }
                     catch { }
                 }
-                ThisClient.Clear();
+                EndedClients.Clear();
             }
 
             Processes = null;
@@ -1033,10 +1033,10 @@ internal sealed class ProcessWatcher
         }
         else
         {
-            if (RemovedClients.Count > 0)
+            if (ChangedClients.Count > 0)
             {
                 Result = StringResources.Get(-1179144079);
-                foreach (var Client in RemovedClients)
+                foreach (var Client in ChangedClients)
                 {
                     Result = Result + String.Format(StringResources.Get(-1179144127), Client.Key, Client.Value);
                 }

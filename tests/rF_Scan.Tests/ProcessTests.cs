@@ -104,7 +104,7 @@ public class ProcessTests
 
         // This process's id counts as one that ended earlier and that a new process took: it is
         // reported as new once, and not on each refresh after that.
-        FieldInfo ended = typeof(ProcessWatcher).GetField("ThisClient", BindingFlags.Instance | BindingFlags.NonPublic);
+        FieldInfo ended = typeof(ProcessWatcher).GetField("EndedClients", BindingFlags.Instance | BindingFlags.NonPublic);
         ((SortedDictionary<int, string>)ended.GetValue(watcher)).Add(Process.GetCurrentProcess().Id, string.Empty);
         watcher.Refresh();
         watcher.Refresh();
