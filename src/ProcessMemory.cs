@@ -27,13 +27,12 @@ internal sealed class ProcessMemory
     }
 
     /// <summary>
-    /// Opens the process for reading and returns its id.
+    /// Opens the process for reading.
     /// </summary>
-    internal int GetId()
+    internal void OpenProcess()
     {
         CloseHandle();
         handle = Open("/proc/" + process.Id + "/mem", OpenReadOnly);
-        return process.Id;
     }
 
     internal void CloseHandle()

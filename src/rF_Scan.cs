@@ -277,7 +277,7 @@ internal sealed class AddressTable
 
         ProcessMemory pm = new ProcessMemory();
         pm.SetProcess(processes[0]);
-        pm.GetId();
+        pm.OpenProcess();
 
         Int32 I;
         Double d;
@@ -287,7 +287,7 @@ internal sealed class AddressTable
             // Each address is parsed as hexadecimal into a 32-bit int, so an address above
             // 7FFFFFFF or with a prefix or non-hex character throws an exception here and aborts
             // the whole read.
-            int Add = int.Parse(x.Address, System.Globalization.NumberStyles.HexNumber);
+            int Address = int.Parse(x.Address, System.Globalization.NumberStyles.HexNumber);
             switch (x.Kind)
             {
                 // The raw hex dump always shows the bytes as read, while DoubleValue holds the
@@ -295,7 +295,7 @@ internal sealed class AddressTable
                 case ValueType.Double:
                     // The read error code is not checked; the byte array returned is converted as
                     // if it held the full width requested.
-                    ReadB = pm.ReadProcessMemory((IntPtr)(Add), (uint)(8), out ErrorCode);
+                    ReadB = pm.ReadProcessMemory((IntPtr)(Address), 8, out ErrorCode);
                     x.RawHex = BitConverter.ToString(ReadB);
                     d = BitConverter.ToDouble(ReadB, 0);
                     x.DoubleValue = d;
@@ -325,32 +325,32 @@ internal sealed class AddressTable
                     }
                     break;
                 case ValueType.Float:
-                    ReadB = pm.ReadProcessMemory((IntPtr)(Add), (uint)(4), out ErrorCode);
+                    ReadB = pm.ReadProcessMemory((IntPtr)(Address), 4, out ErrorCode);
                     x.RawHex = BitConverter.ToString(ReadB);
-                    Single ap = BitConverter.ToSingle(ReadB, 0);
+                    Single SingleValue = BitConverter.ToSingle(ReadB, 0);
                     // A float widened to double can show more decimal digits than were stored, so
                     // the entry's format decides how many appear in the row.
-                    d = ap;
+                    d = SingleValue;
                     x.DoubleValue = d;
                     break;
                 case ValueType.Int:
-                    ReadB = pm.ReadProcessMemory((IntPtr)(Add), (uint)(4), out ErrorCode);
+                    ReadB = pm.ReadProcessMemory((IntPtr)(Address), 4, out ErrorCode);
                     x.RawHex = BitConverter.ToString(ReadB);
                     I = BitConverter.ToInt32(ReadB, 0);
                     x.IntValue = I;
                     break;
                 case ValueType.Short:
-                    ReadB = pm.ReadProcessMemory((IntPtr)(Add), (uint)(2), out ErrorCode);
+                    ReadB = pm.ReadProcessMemory((IntPtr)(Address), 2, out ErrorCode);
                     x.RawHex = BitConverter.ToString(ReadB);
                     I = BitConverter.ToInt16(ReadB, 0);
                     x.IntValue = I;
                     break;
                 case ValueType.Byte:
-                    ReadB = pm.ReadProcessMemory((IntPtr)(Add), (uint)(1), out ErrorCode);
+                    ReadB = pm.ReadProcessMemory((IntPtr)(Address), 1, out ErrorCode);
                     x.RawHex = BitConverter.ToString(ReadB);
                     // Byte entries are read as unsigned, giving 0 to 255; Short entries pass
                     // through Int16 and keep their sign.
-                    I = ((int)(ReadB[0]));
+                    I = ReadB[0];
                     x.IntValue = I;
                     break;
             }
@@ -442,11 +442,11 @@ internal sealed class AddressEntry
     /// This constructor is the only one that sets an arithmetic step; the others leave it at None
     /// with a zero operand, which ReadValues treats as no change.
     /// </summary>
-    internal AddressEntry(string pName, AddressTable.ValueType pType, string pAdd, AddressTable.ArithmeticOp pOperation, double pConstantValue, string pFormat)
+    internal AddressEntry(string pName, AddressTable.ValueType pType, string pAddress, AddressTable.ArithmeticOp pOperation, double pConstantValue, string pFormat)
     {
         Description = pName;
         Kind = pType;
-        Address = pAdd;
+        Address = pAddress;
         Arithmetic = pOperation;
         operand = pConstantValue;
         RawHex = String.Empty;
@@ -455,11 +455,11 @@ internal sealed class AddressEntry
         DoubleValue = 0d;
         Format = pFormat;
     }
-    internal AddressEntry(string pName, AddressTable.ValueType pType, string pAdd, string pFormat)
+    internal AddressEntry(string pName, AddressTable.ValueType pType, string pAddress, string pFormat)
     {
         Description = pName;
         Kind = pType;
-        Address = pAdd;
+        Address = pAddress;
         Arithmetic = AddressTable.ArithmeticOp.None;
         operand = 0d;
         RawHex = String.Empty;
@@ -468,11 +468,11 @@ internal sealed class AddressEntry
         DoubleValue = 0d;
         Format = pFormat;
     }
-    internal AddressEntry(string pName, AddressTable.ValueType pType, string pAdd)
+    internal AddressEntry(string pName, AddressTable.ValueType pType, string pAddress)
     {
         Description = pName;
         Kind = pType;
-        Address = pAdd;
+        Address = pAddress;
         Arithmetic = AddressTable.ArithmeticOp.None;
         operand = 0d;
         RawHex = String.Empty;

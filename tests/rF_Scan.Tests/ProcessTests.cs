@@ -62,7 +62,7 @@ public class ProcessTests
             Marshal.Copy(written, 0, address, written.Length);
             ProcessMemory memory = new ProcessMemory();
             memory.SetProcess(Process.GetCurrentProcess());
-            Assert.Equal(Process.GetCurrentProcess().Id, memory.GetId());
+            memory.OpenProcess();
 
             Assert.Equal(written, memory.ReadProcessMemory(address, 8, out int error));
             Assert.Equal(0, error);
