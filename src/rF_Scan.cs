@@ -486,7 +486,7 @@ internal sealed class AddressEntry
 //--------------------------------------------------
 public sealed class GradientProgressBar : ProgressBar
 {
-    private LinearGradientBrush m_SolidBrush;
+    private LinearGradientBrush m_BarBrush;
     private LinearGradientBrush m_GradientBrush;
 
     private bool m_vertical = false;
@@ -589,9 +589,9 @@ public sealed class GradientProgressBar : ProgressBar
     {
         Rectangle RectBackground = new Rectangle(0, 0, Width, Height);
 
-        var r1 = AdjustColor(BackColor, m_gradientEnd);
+        var shadedBackColor = AdjustColor(BackColor, m_gradientEnd);
         // New brushes are created on every paint and disposed once they have filled.
-        m_GradientBrush = new LinearGradientBrush(RectBackground, BackColor, r1, LinearGradientMode.Vertical);
+        m_GradientBrush = new LinearGradientBrush(RectBackground, BackColor, shadedBackColor, LinearGradientMode.Vertical);
 
         // The system bar is drawn first only where visual styles allow it; the gradient fill then
         // covers it completely.
@@ -617,7 +617,7 @@ public sealed class GradientProgressBar : ProgressBar
             // The filled length is scaled by Value over Maximum, then both borders are taken off;
             // with Value 50, Maximum 100 and a 200 pixel height and border 1, the bar is 98 pixels
             // tall.
-            RectMask.Height = (int)(RectMask.Height * ((double)Value / (double)Maximum)) - (m_borderWidth * 2);
+            RectMask.Height = (int)(RectMask.Height * ((double)Value / Maximum)) - (m_borderWidth * 2);
 
             // A zero size is turned into -1 because LinearGradientBrush throws for an empty
             // rectangle; the negative size then makes FillRectangle draw nothing.
@@ -634,25 +634,25 @@ public sealed class GradientProgressBar : ProgressBar
             if (RectMask.Width == 0)
                 RectMask.Width = -1;
 
-            var r2 = AdjustColor(ForeColor, m_gradientStart);
-            m_SolidBrush = new LinearGradientBrush(RectMask, ForeColor, r2, LinearGradientMode.Vertical);
+            var shadedForeColor = AdjustColor(ForeColor, m_gradientStart);
+            m_BarBrush = new LinearGradientBrush(RectMask, ForeColor, shadedForeColor, LinearGradientMode.Vertical);
 
             // The vertical bar grows from the bottom: its top is the height minus the bar height
             // minus the border.
-            int j1 = Height - RectMask.Height - m_borderWidth;
+            int barTop = Height - RectMask.Height - m_borderWidth;
             // When the bar would start at the very top edge it is moved down to the border
             // instead.
-            if (j1 == 0)
-                j1 = m_borderWidth;
+            if (barTop == 0)
+                barTop = m_borderWidth;
 
-            e.Graphics.FillRectangle(m_SolidBrush, m_borderWidth, j1, RectMask.Width, RectMask.Height);
-            m_SolidBrush.Dispose();
+            e.Graphics.FillRectangle(m_BarBrush, m_borderWidth, barTop, RectMask.Width, RectMask.Height);
+            m_BarBrush.Dispose();
         }
         else
         {
             // The horizontal bar grows from the left; with Value 25, Maximum 100, width 400 and
             // border 1, it is 98 pixels wide.
-            RectMask.Width = (int)(RectMask.Width * ((double)Value / (double)Maximum)) - (m_borderWidth * 2);
+            RectMask.Width = (int)(RectMask.Width * ((double)Value / Maximum)) - (m_borderWidth * 2);
             if (RectMask.Width == 0)
                 RectMask.Width = -1;
 
@@ -660,19 +660,19 @@ public sealed class GradientProgressBar : ProgressBar
             if (RectMask.Height == 0)
                 RectMask.Height = -1;
 
-            var r3 = AdjustColor(ForeColor, m_gradientStart);
+            var shadedForeColor = AdjustColor(ForeColor, m_gradientStart);
             // The horizontal brush runs from the shaded colour to the fore colour, the reverse of
             // the vertical one, so the lighter side falls at the leading end.
-            m_SolidBrush = new LinearGradientBrush(RectMask, r3, ForeColor, LinearGradientMode.Horizontal);
+            m_BarBrush = new LinearGradientBrush(RectMask, shadedForeColor, ForeColor, LinearGradientMode.Horizontal);
 
-            e.Graphics.FillRectangle(m_SolidBrush, m_borderWidth, m_borderWidth, RectMask.Width, RectMask.Height);
-            m_SolidBrush.Dispose();
+            e.Graphics.FillRectangle(m_BarBrush, m_borderWidth, m_borderWidth, RectMask.Width, RectMask.Height);
+            m_BarBrush.Dispose();
         }
     }
 
     /// <summary>
     /// A positive percent moves each channel toward black, and a negative one passes to
-    /// DarkenColor, which moves it toward white; with R 200 and 30 percent the channel becomes 200
+    /// LightenColor, which moves it toward white; with R 200 and 30 percent the channel becomes 200
     /// - 60 = 140.
     /// </summary>
     private Color AdjustColor(Color c, int percent)
@@ -683,7 +683,7 @@ public sealed class GradientProgressBar : ProgressBar
         }
         if (percent < 0)
         {
-            return DarkenColor(c, percent * -1);
+            return LightenColor(c, percent * -1);
         }
         else
         {
@@ -699,7 +699,7 @@ public sealed class GradientProgressBar : ProgressBar
         }
     }
 
-    private Color DarkenColor(Color c, int percent)
+    private Color LightenColor(Color c, int percent)
     {
         if ((percent < 0) || (percent > (100)))
         {
