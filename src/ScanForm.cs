@@ -1688,11 +1688,7 @@ internal sealed class ScanForm : Form {
 	}
 
 	private bool ExternalAppExists() {
-		bool exists = false;
-		if ( File.Exists( textBoxExternalApp.Text ) ) {
-			exists = true;
-		}
-		return exists;
+		return File.Exists( textBoxExternalApp.Text );
 	}
 
 	private bool CheckPluginInstalled( bool beforeScan ) {
