@@ -863,7 +863,7 @@ internal sealed class ProcessWatcher
             if (Processes.Length > 0)
             {
                 //
-                string PN;
+                string LowerName;
                 //
                 DateTime StartTime;
 
@@ -881,11 +881,11 @@ internal sealed class ProcessWatcher
                         //
                         if (Found == false)
                         {
-                            PN = ProcName.ToLowerInvariant();
+                            LowerName = ProcName.ToLowerInvariant();
                             //
                             if (Found == false)
                             {
-                                if (PN == StringResources.Get(-1179143811))
+                                if (LowerName == StringResources.Get(-1179143811))
                                 {
                                     Found = true;
                                 }
@@ -893,7 +893,7 @@ internal sealed class ProcessWatcher
                             //
                             if (Found == false)
                             {
-                                if (PN == StringResources.Get(-1179143829))
+                                if (LowerName == StringResources.Get(-1179143829))
                                 {
                                     Found = true;
                                 }
@@ -901,7 +901,7 @@ internal sealed class ProcessWatcher
                             //
                             if (Found == false)
                             {
-                                if (PN.StartsWith(StringResources.Get(-1179143784)))
+                                if (LowerName.StartsWith(StringResources.Get(-1179143784)))
                                 {
                                     Found = true;
                                 }
@@ -909,7 +909,7 @@ internal sealed class ProcessWatcher
                             //
                             if (Found == false)
                             {
-                                if (PN.StartsWith(StringResources.Get(-1179143789)))
+                                if (LowerName.StartsWith(StringResources.Get(-1179143789)))
                                 {
                                     Found = true;
                                 }
@@ -917,7 +917,7 @@ internal sealed class ProcessWatcher
                             //
                             if (Found == false)
                             {
-                                if (PN.StartsWith(StringResources.Get(-1179143793)))
+                                if (LowerName.StartsWith(StringResources.Get(-1179143793)))
                                 {
                                     Found = true;
                                 }
